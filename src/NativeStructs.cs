@@ -446,3 +446,13 @@ internal struct NativeLong8J
 {
 	private long data;
 }
+
+/// <summary>
+/// A 24-byte layout; NativeValue24.Destroy passes its pointer as this type.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+[NativeCppClass]
+internal struct SizedBlock
+{
+	private long data;
+}
