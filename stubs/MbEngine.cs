@@ -14,7 +14,7 @@ namespace LANNOLOR.MikeBasin.MBMHydroAdapter
 	{
 		public const double UsFactor = 35.3146667;
 		public const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
-		private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+		private static readonly CultureInfo Inv = MbObject.Inv;
 
 		public string WorkingDirectory, FileName, Folder, Description = "";
 		public bool Initialized, Silent, WriteOutput = true, Groundwater, US, OpenMi;
@@ -122,6 +122,7 @@ namespace LANNOLOR.MikeBasin.MBMHydroAdapter
 			catch (Exception e)
 			{
 				this.Objects = new List<MbObject>();
+				this.Order = new List<MbObject>();
 				this.Initialized = false;
 				throw new ModelLoadException(fileName + (line > 0 ? " line " + line : "") + ": " + e.Message, e);
 			}
