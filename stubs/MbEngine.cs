@@ -71,17 +71,18 @@ namespace LANNOLOR.MikeBasin.MBMHydroAdapter
 					objects.Add(new MbObject((ObjectTypes)type, fields, this.Folder) { Line = line });
 				}
 				this.Objects = objects;
+				MbObject Named(string name) => this.Find(name) ?? throw new InvalidDataException("unknown name '" + name + "'");
 				foreach (MbObject o in objects)
 				{
 					line = o.Line;
 					if (o.DownName != null)
 					{
-						o.Down = this.Find(o.DownName) ?? throw new InvalidDataException("unknown name '" + o.DownName + "'");
+						o.Down = Named(o.DownName);
 					}
 					if (o.Type == ObjectTypes.Rule)
 					{
-						o.From = this.Find(o.FromName) ?? throw new InvalidDataException("unknown name '" + o.FromName + "'");
-						o.To = this.Find(o.ToName) ?? throw new InvalidDataException("unknown name '" + o.ToName + "'");
+						o.From = Named(o.FromName);
+						o.To = Named(o.ToName);
 						if (o.Rule == RuleTypes.Supply)
 						{
 							o.From.SupplyRules.Add(o);
