@@ -36,7 +36,7 @@ namespace LANNOLOR.MikeBasin.Engine
             // The request of 1696 bytes must equal the size of NativeEngineState1696, because the
             // state is constructed in place in this block.
             NativeEngineState1696* ptr = (NativeEngineState1696*)NativeModule.Allocate(1696ul);
-            bool flag = false;
+            bool constructed = false;
             NativeEngineState1696* pMbEngine;
             try
             {
@@ -45,22 +45,21 @@ namespace LANNOLOR.MikeBasin.Engine
                 if (ptr != null)
                 {
                     pMbEngine = NativeModule.ConstructEngineState(ptr);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     pMbEngine = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                // The flag is set only after construction succeeds. If construction throws, the
+                // constructed is set only after construction succeeds. If construction throws, the
                 // raw block is freed here, so it does not leak while the exception carries on.
-                bool flag2 = !flag;
-                if (flag2)
+                if (!constructed)
                 {
-                    NativeModule.Free((void*)ptr);
+                    NativeModule.Free(ptr);
                 }
             }
             this.m_pMbEngine = pMbEngine;
@@ -78,27 +77,26 @@ namespace LANNOLOR.MikeBasin.Engine
 			// itself is needed here.
 			new LANNOLORImportBase();
 			NativeEngineState1696* ptr = (NativeEngineState1696*)NativeModule.Allocate(1696ul);
-            bool flag = false;
+            bool constructed = false;
             NativeEngineState1696* pMbEngine;
             try
             {
                 if (ptr != null)
                 {
                     pMbEngine = NativeModule.ConstructEngineState(ptr);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     pMbEngine = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                bool flag2 = !flag;
-                if (flag2)
+                if (!constructed)
                 {
-                    NativeModule.Free((void*)ptr);
+                    NativeModule.Free(ptr);
                 }
             }
             this.m_pMbEngine = pMbEngine;
@@ -111,16 +109,13 @@ namespace LANNOLOR.MikeBasin.Engine
 		private unsafe void ReleaseObject()
 		{
             NativeEngineState1696* ptr = this.m_pMbEngine;
-            bool flag = ptr != null;
-            if (flag)
+            if (ptr != null)
             {
-                NativeEngineState1696* ptr2 = ptr;
-                NativeModule.DestructEngineState(ptr2);
-                NativeModule.Free((void*)ptr2);
+                NativeModule.DestructEngineState(ptr);
+                NativeModule.Free(ptr);
                 this.m_pMbEngine = null;
             }
-            bool flag2 = this.m_pukMbAccess != IntPtr.Zero;
-            if (flag2)
+            if (this.m_pukMbAccess != IntPtr.Zero)
             {
                 // Drops the single COM reference this instance holds.
                 Marshal.Release(this.m_pukMbAccess);
