@@ -31,24 +31,23 @@ internal class DomainExitStack : Stack
 	{
 		// Subscribes to both events, so the handlers may run on either one. They run only once if
 		// only one event fires.
-		EventHandler value = new EventHandler(this.OnDomainExit);
-		AppDomain.CurrentDomain.DomainUnload += value;
-		AppDomain.CurrentDomain.ProcessExit += value;
+		EventHandler onExit = new EventHandler(this.OnDomainExit);
+		AppDomain.CurrentDomain.DomainUnload += onExit;
+		AppDomain.CurrentDomain.ProcessExit += onExit;
 	}
 
 	[SecuritySafeCritical]
 	internal void PushHandler(EventHandler handler)
 	{
-		bool flag = false;
+		bool lockTaken = false;
 		// Prepares the region in advance so that taking and releasing the lock is not interrupted
 		// by out-of-memory or a thread abort.
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			RuntimeHelpers.PrepareConstrainedRegions();
-			// The ref flag records whether the lock was actually taken, so finally releases it
+			// lockTaken records whether the lock was actually taken, so finally releases it
 			// only in that case.
-			Monitor.Enter(DomainExitStack.lockObject, ref flag);
+			Monitor.Enter(DomainExitStack.lockObject, ref lockTaken);
 			// Prepares the handler now, so that it can run at exit without needing further
 			// compilation.
 			RuntimeHelpers.PrepareDelegate(handler);
@@ -56,7 +55,7 @@ internal class DomainExitStack : Stack
 		}
 		finally
 		{
-			if (flag)
+			if (lockTaken)
 			{
 				Monitor.Exit(DomainExitStack.lockObject);
 			}
@@ -70,12 +69,11 @@ internal class DomainExitStack : Stack
 	[PrePrepareMethod]
 	private void OnDomainExit(object sender, EventArgs e)
 	{
-		bool flag = false;
+		bool lockTaken = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			RuntimeHelpers.PrepareConstrainedRegions();
-			Monitor.Enter(DomainExitStack.lockObject, ref flag);
+			Monitor.Enter(DomainExitStack.lockObject, ref lockTaken);
 			// Enumerating a Stack yields the most recently pushed handler first, so cleanup runs
 			// in reverse order of registration.
 			foreach (EventHandler handler in this)
@@ -85,7 +83,7 @@ internal class DomainExitStack : Stack
 		}
 		finally
 		{
-			if (flag)
+			if (lockTaken)
 			{
 				Monitor.Exit(DomainExitStack.lockObject);
 			}
