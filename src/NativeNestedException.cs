@@ -67,39 +67,16 @@ internal class NativeNestedException : NativeLoadExceptionBase
 		{
 			nested = String.Empty;
 		}
-		object[] array = new object[4];
-        array[0] = base.GetType();
-        string text;
-        if (base.Message != null)
-        {
-            text = base.Message;
-        }
-        else
-        {
-            text = String.Empty;
-        }
-        array[1] = text;
-        string text2;
-        if (primary != null)
-        {
-            text2 = primary;
-        }
-        else
-        {
-            text2 = String.Empty;
-        }
-        array[2] = text2;
-        string text3;
-        if (nested != null)
-        {
-            text3 = nested;
-        }
-        else
-        {
-            text3 = String.Empty;
-        }
-        array[3] = text3;
-        return String.Format(CultureInfo.CurrentCulture, NestedExceptionFormat, array);
+		string message;
+		if (base.Message != null)
+		{
+			message = base.Message;
+		}
+		else
+		{
+			message = String.Empty;
+		}
+		return String.Format(CultureInfo.CurrentCulture, NestedExceptionFormat, base.GetType(), message, primary, nested);
 	}
 
 	
